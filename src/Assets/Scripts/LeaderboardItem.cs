@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LeaderboardItem : MonoBehaviour
+{
+    public Text nameText;
+    public Text rank;
+    public Text score;
+    public Text multiplier;
+    public Text duelRanking;
+    public string dressString;
+    public LeaderboardPlayerPopup pop;
+
+    public void Initialize(string name, string ranking, string score)
+    {
+        nameText.text = name;
+        this.rank.text = ranking;
+        this.score.text = score;
+    }
+
+    public void OnClickedFromLB()
+    {
+        pop.Open();
+        pop.Dress(this);
+    }
+}

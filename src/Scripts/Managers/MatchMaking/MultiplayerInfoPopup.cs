@@ -1,0 +1,134 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.UI;
+using DG.Tweening;
+using AI = UnityEngine.AndroidJavaObject;
+using AC = UnityEngine.AndroidJavaClass;
+public class MultiplayerInfoPopup : PopUp
+{
+	public Text infoText;
+
+	public PopUp namePopup;
+
+	public GameObject loadingObject;
+
+	private void Start()
+	{
+	}
+
+	public override void Open()
+	{
+        if (PlayerPrefs.GetString("PHONE") == "OPPO")
+        {
+            try
+            {
+                Debug.Log("====> MenuFps1.ShowMore===找到JumpLeisureSubject");
+                AndroidJavaClass jc2 = new AndroidJavaClass("com.ralvelio.MotoHillBikeRacing.AddMoreGame");
+                jc2.CallStatic("JumpLeisureSubject");
+            }
+            catch {
+                Debug.Log("====> MenuFps1.ShowMore===没找到JumpLeisureSubject");
+            }
+        }
+		Debug.Log("====>决斗方法");
+	}
+
+	public override void Close()
+	{
+		MatchmakingManager.instance.shouldBeSearching = false;
+		base.Close();
+	}
+
+	public override void Update()
+	{
+		base.Update();
+		if (MatchmakingManager.instance.currentStatus != MatchmakingManager.status.SearchingGame)
+		{
+			this.infoText.text = Translator.TranslateText("connecting") + ToolManager.instance.GetLoadingDots();
+		}
+		else
+		{
+			this.infoText.text = Translator.TranslateText("lookingForOpponent") + ToolManager.instance.GetLoadingDots();
+		}
+		if (this.isOpen && MatchmakingManager.instance.currentStatus == MatchmakingManager.status.Idle)
+		{
+			this.Close ();
+		}	
+	}
+
+	protected void OnDestroy()
+	{
+		if (this.isOpen)
+		{
+			this.Close();
+		}
+	}
+
+	protected void OnDisable()
+	{
+		if (this.isOpen)
+		{
+			this.Close();
+		}
+	}
+
+	protected void OnApplicationPause()
+	{
+		if (this.isOpen)
+		{
+			this.Close();
+		}
+	}
+
+	public void Disconnect()
+	{
+		MatchmakingManager.instance.Disconnect();
+	}
+
+	[System.Diagnostics.DebuggerHidden]
+	private void OpenPopup()
+	{
+		base.Open();
+	}
+
+	private void OnLoggedInAndOpen(bool success)
+	{
+		this.loadingObject.SetActive(false);
+		if (success)
+		{
+			if (SetupManager.socialId != Social.localUser.id)
+			{
+				SetupManager.UpdateSocialId(Social.localUser.id);
+			}
+            if (SetupManager.tempHighScore > 0)
+            {
+                HttpManager.instance.SendNewScore(SetupManager.tempHighScore);
+                SetupManager.tempHighScore = 0;
+            }
+
+
+            MatchmakingManager.instance.SearchForGames();
+            this.OpenPopup();
+
+        }
+	}
+
+	private void OnLoggedIn(bool success)
+	{
+		this.loadingObject.SetActive(false);
+		if (success)
+		{
+			if (SetupManager.socialId != Social.localUser.id)
+			{
+				SetupManager.UpdateSocialId(Social.localUser.id);
+			}
+            if (SetupManager.tempHighScore > 0)
+            {
+                HttpManager.instance.SendNewScore(SetupManager.tempHighScore);
+                SetupManager.tempHighScore = 0;
+            }
+			MatchmakingManager.instance.SearchForGames();
+		}
+	}
+}

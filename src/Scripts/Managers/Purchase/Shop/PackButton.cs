@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Purchasing;
+using AI = UnityEngine.AndroidJavaObject;
+using AC = UnityEngine.AndroidJavaClass;
+
+public class PackButton : MonoBehaviour
+{
+	public Text priceText;
+
+	public Text amountText;
+
+	public PacksPanel panel;
+
+	public int index;
+	public void Start() {
+		if (this.name == "PackButton4") {
+			this.gameObject.SetActive (false);
+		}
+	}
+	public void OnOpen()
+	{
+		
+        Debug.Log("====>广告11");
+        if (PlayerPrefs.GetString("GAMETYPE") == "AD" && PlayerPrefs.GetString("PHONE") != "233")
+        {
+            string s = "native";
+            if (PlayerPrefs.GetString("PHONE") == "OPPO")
+            {
+                s = "native";
+            }
+            if (PlayerPrefs.GetString("PHONE") == "VIVO"||PlayerPrefs.GetString("PHONE") == "XIAOMI")
+            {
+                s = "interstitial";
+            }
+            AI current = new AC("edu.Ka");
+            current.CallStatic("showKds", new object[]
+            {
+        s,
+        11
+            });
+        }
+		this.panel.OpenPack (this.index);
+	}
+
+	public void OnBuy()
+	{
+        this.panel.BuyPack(this.index);
+    }
+}
