@@ -1,0 +1,7 @@
+using UnityEngine.UI;
+
+public class BuyPopup : PopUp
+{
+    public Button[] buttons;
+    public Text[] amounts;
+}

@@ -1,0 +1,54 @@
+// Stand-in for the skeleton renderer (Spine.Unity): it draws nothing and records what it is told:
+// the animations set on each track, the attachment in each slot and each slot's colour.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Spine
+{
+    public class AnimationState
+    {
+        public Dictionary<int, string> tracks = new Dictionary<int, string>();
+
+        public void ClearTracks()
+        {
+            tracks.Clear();
+        }
+
+        public void SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            tracks[trackIndex] = animationName;
+        }
+    }
+
+    public class Skeleton
+    {
+        public Dictionary<string, string> attachments = new Dictionary<string, string>();
+        public Dictionary<string, Color> colors = new Dictionary<string, Color>();
+
+        public void SetAttachment(string slotName, string attachmentName)
+        {
+            if (attachmentName == null)
+            {
+                attachments.Remove(slotName);
+            }
+            else
+            {
+                attachments[slotName] = attachmentName;
+            }
+        }
+
+        public void SetSlotColor(string slotName, Color color)
+        {
+            colors[slotName] = color;
+        }
+    }
+}
+
+namespace Spine.Unity
+{
+    public class SkeletonAnimation : MonoBehaviour
+    {
+        public Spine.AnimationState state = new Spine.AnimationState();
+        public Spine.Skeleton skeleton = new Spine.Skeleton();
+    }
+}
