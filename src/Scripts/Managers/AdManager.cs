@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 public class AdManager : MonoBehaviour
 {
@@ -12,9 +13,25 @@ public class AdManager : MonoBehaviour
 
     public void ShowVideo()
     {
+        ShowOptions options = new ShowOptions();
+        options.resultCallback = HandleShowResult;
+        Advertisement.Show("rewardedVideo", options);
     }
 
     public void ShowOfferWall()
     {
+        Advertisement.Show("offerWall", null);
+    }
+
+    void HandleShowResult(ShowResult result)
+    {
+        if (result == ShowResult.Finished && SetupManager.doubledSoulAmount > 0)
+        {
+            EconomyManager.GetInstance().GainSoul(SetupManager.doubledSoulAmount);
+            EconomyManager.GetInstance().SaveSouls();
+            GotRewardPopup.instance.SetReward(true, 102, SetupManager.doubledSoulAmount);
+            GotRewardPopup.instance.Open();
+        }
+        SetupManager.doubledSoulAmount = 0;
     }
 }
