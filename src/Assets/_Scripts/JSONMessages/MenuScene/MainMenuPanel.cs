@@ -99,6 +99,8 @@ public class MainMenuPanel : MonoBehaviour
     public void RankingsClicked(bool showDaily)
     {
         Debug.Log("====>主页排行榜");
+        this.loadingObject.SetActive(true);
+        Social.localUser.Authenticate(OnSignInResult);
     }
 
     private void OnSignInResult(bool success)
