@@ -17,6 +17,8 @@ public static class Program
         PlayGamesPlatform.accountId = Setting("ACCOUNT_ID", "player1");
         PlayGamesPlatform.accountName = Setting("ACCOUNT_NAME", "Player One");
         Host.Start();
+        Host.gameServer.SetReward(PlayGamesPlatform.accountId, true, Setting("DAILY_REWARD", "0;500"));
+        Host.gameServer.SetReward(PlayGamesPlatform.accountId, false, Setting("WEEKLY_REWARD", "1;20"));
         Engine.LoadScene(0);
         Engine.Wait(0.2f);
         string line;
