@@ -1,6 +1,13 @@
-// Stand-in for the game's network service (Photon PUN and ExitGames.Client.Photon).
+// Stand-in for the game's network service (Photon PUN and ExitGames.Client.Photon). It answers on the
+// next frame, as the service would, by sending the PUN messages to every behaviour. A room that the
+// matchmaking stand-in paired with its opponent holds that opponent: a remote player with the local
+// player's custom properties, another name, the other team and isReady true.
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace ExitGames.Client.Photon
 {
@@ -59,11 +66,11 @@ public class RoomOptions
 public class PhotonPlayer
 {
     public string name;
-    public ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
+    public Hashtable customProperties = new Hashtable();
 
-    public void SetCustomProperties(ExitGames.Client.Photon.Hashtable propertiesToSet, ExitGames.Client.Photon.Hashtable expectedValues = null, bool webForward = false)
+    public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
     {
-        foreach (System.Collections.DictionaryEntry e in propertiesToSet)
+        foreach (DictionaryEntry e in new System.Collections.Hashtable(propertiesToSet))
         {
             customProperties[e.Key] = e.Value;
         }
@@ -73,14 +80,18 @@ public class PhotonPlayer
 public class Room
 {
     public string name;
-    public ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
+    public Hashtable customProperties = new Hashtable();
 
-    public void SetCustomProperties(ExitGames.Client.Photon.Hashtable propertiesToSet, ExitGames.Client.Photon.Hashtable expectedValues = null, bool webForward = false)
+    // Everyone in the room hears of the change on the next frame.
+    public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
     {
-        foreach (System.Collections.DictionaryEntry e in propertiesToSet)
+        Hashtable changed = new Hashtable();
+        foreach (DictionaryEntry e in propertiesToSet)
         {
             customProperties[e.Key] = e.Value;
+            changed[e.Key] = e.Value;
         }
+        Engine.Later(delegate { Engine.Broadcast("OnPhotonCustomRoomPropertiesChanged", changed); });
     }
 }
 
@@ -94,33 +105,105 @@ public static class PhotonNetwork
     public static PhotonPlayer player = new PhotonPlayer();
     public static PhotonPlayer[] otherPlayers = new PhotonPlayer[0];
     public static Room room;
+    static HashSet<string> opponentRooms = new HashSet<string>();
 
     public static double time
     {
         get { return Time.unscaledTime; }
     }
 
+    // The matchmaking stand-in gives this room an opponent (called from its own thread).
+    public static void AddOpponent(string roomName)
+    {
+        lock (opponentRooms)
+        {
+            opponentRooms.Add(roomName);
+        }
+    }
+
     public static bool ConnectUsingSettings(string gameVersion)
     {
-        return false;
+        Engine.Later(delegate
+        {
+            connected = true;
+            Dictionary<string, object> data = new Dictionary<string, object>();
+            data["name"] = AuthValues.parameters["username"];
+            data["mu"] = "25";
+            data["sigma"] = "8.333333";
+            Engine.Broadcast("OnCustomAuthenticationResponse", data);
+            Engine.Broadcast("OnConnectedToMaster");
+        });
+        return true;
     }
 
     public static bool JoinLobby(TypedLobby typedLobby)
     {
-        return false;
+        Engine.Later(delegate
+        {
+            if (connected)
+            {
+                insideLobby = true;
+                Engine.Broadcast("OnJoinedLobby");
+            }
+        });
+        return connected;
     }
 
     public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
-        return false;
+        Engine.Later(delegate
+        {
+            bool paired;
+            lock (opponentRooms)
+            {
+                paired = opponentRooms.Remove(roomName);
+            }
+            insideLobby = false;
+            isMasterClient = true;
+            room = new Room();
+            room.name = roomName;
+            otherPlayers = paired ? new PhotonPlayer[] { Opponent() } : new PhotonPlayer[0];
+            Engine.Broadcast("OnCreatedRoom");
+            Engine.Broadcast("OnJoinedRoom");
+        });
+        return connected;
     }
 
+    static PhotonPlayer Opponent()
+    {
+        PhotonPlayer opponent = new PhotonPlayer();
+        opponent.name = "Rival";
+        opponent.SetCustomProperties(player.customProperties);
+        Hashtable own = new Hashtable();
+        own["isTeam1"] = !(bool)player.customProperties["isTeam1"];
+        own["isReady"] = true;
+        opponent.SetCustomProperties(own);
+        return opponent;
+    }
+
+    // A GameObject with the component named by the prefab path's last part.
     public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data)
     {
-        return null;
+        string typeName = prefabName.Substring(prefabName.LastIndexOf('/') + 1);
+        GameObject go = new GameObject(typeName);
+        foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+        {
+            Type type = assembly.GetType(typeName);
+            if (type != null)
+            {
+                go.AddComponent(type);
+                break;
+            }
+        }
+        return go;
     }
 
     public static void Disconnect()
     {
+        connected = false;
+        insideLobby = false;
+        isMasterClient = false;
+        room = null;
+        otherPlayers = new PhotonPlayer[0];
     }
 }

@@ -26,6 +26,8 @@ public static class World
         SetupManager.tempHighScore = 0;
         SetupManager.doubledSoulAmount = 0;
         EconomyManager.instance = null;
+        PhotonNetwork.Disconnect();
+        PhotonNetwork.player = new PhotonPlayer();
         Host.Start();
         Engine.LoadScene(0);
         Frames(3);

@@ -195,6 +195,7 @@ public class MatchmakingManager : Photon.PunBehaviour
 
 	public void SearchForGames()
 	{
+		this.shouldBeSearching = true;
 		if (PhotonNetwork.insideLobby)
 		{
 			if (this.client.ConnectionsCount == 0)

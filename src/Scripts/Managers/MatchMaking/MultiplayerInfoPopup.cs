@@ -32,6 +32,8 @@ public class MultiplayerInfoPopup : PopUp
             }
         }
 		Debug.Log("====>决斗方法");
+		this.loadingObject.SetActive(true);
+		Social.localUser.Authenticate(this.OnLoggedInAndOpen);
 	}
 
 	public override void Close()
