@@ -738,6 +738,8 @@ public class ItemsPanel : MonoBehaviour
 
     public void RankingsClicked(bool showDaily)
     {
+        loadingObject.SetActive(true);
+        Social.localUser.Authenticate(OnAuthenticationComplete);
     }
 
     #endregion
