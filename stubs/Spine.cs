@@ -1,7 +1,9 @@
 // Stand-in for the skeleton renderer (Spine.Unity): it draws nothing and records what it is told:
 // the animations set on each track, the attachment in each slot and each slot's colour.
+// A Text on its object shows the animations and attachments, as the drawn skeleton would.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Spine
 {
@@ -50,5 +52,18 @@ namespace Spine.Unity
     {
         public Spine.AnimationState state = new Spine.AnimationState();
         public Spine.Skeleton skeleton = new Spine.Skeleton();
+
+        void Update()
+        {
+            Text look = GetComponent<Text>();
+            if (look != null)
+            {
+                look.text = string.Join(" ", state.tracks.Values);
+                foreach (KeyValuePair<string, string> slot in skeleton.attachments)
+                {
+                    look.text += " " + slot.Key + "=" + slot.Value;
+                }
+            }
+        }
     }
 }
