@@ -32,6 +32,7 @@ public static partial class Scenes
         pop.go = Obj("Showcase");
         pop.dresser = Add<Dresser>("Dresser", pop.go);
         pop.dresser.skeletonAnimation = pop.dresser.gameObject.AddComponent<SkeletonAnimation>();
+        pop.dresser.gameObject.AddComponent<Text>();
         pop.go.SetActive(false);
 
         LeaderboardsPanel panel = Add<LeaderboardsPanel>("LeaderboardsPanel");

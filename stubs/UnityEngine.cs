@@ -250,11 +250,6 @@ namespace UnityEngine
             invokes.Clear();
         }
 
-        public void CancelInvoke(string methodName)
-        {
-            invokes.RemoveAll(delegate (KeyValuePair<float, string> i) { return i.Value == methodName; });
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine c = new Coroutine();
@@ -262,11 +257,6 @@ namespace UnityEngine
             coroutines.Add(c);
             Engine.Step(this, c);
             return c;
-        }
-
-        public void StopAllCoroutines()
-        {
-            coroutines.Clear();
         }
     }
 
@@ -312,16 +302,6 @@ namespace UnityEngine
         {
             get { return parentValue; }
             set { SetParent(value); }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -405,12 +385,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random generator = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
+        static System.Random generator = new System.Random();
 
         public static int Range(int min, int max)
         {
@@ -428,11 +403,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Engine.Print(message == null ? "Null" : message.ToString());
-        }
-
-        public static void LogWarning(object message)
-        {
-            Engine.Print("Warning: " + message);
         }
 
         public static void LogError(object message)
