@@ -107,7 +107,7 @@ namespace Moserware.Skills.TrueSkill
             Dictionary<Player, Rating> result = new Dictionary<Player, Rating>();
             for (int i = 0; i < 2; i++)
             {
-                double sign = (i == 0 || draw) ? 1.0 : -1.0;
+                double sign = i == 0 ? 1.0 : -1.0;
                 foreach (KeyValuePair<Player, Rating> pair in list[i])
                 {
                     double s2 = pair.Value.StandardDeviation * pair.Value.StandardDeviation + tau2;

@@ -56,7 +56,7 @@ public class DuelTests
     [Theory]
     [InlineData(3, 1, 25f, 8.333333f, 25f, 8.333333f, "You Win!", 5, 0, 29.396016, 7.171374, 20.603984, 7.171374, "VictoryPose1", "DefeatPose0")]
     [InlineData(1, 3, 20f, 6f, 30f, 4f, "You Lose!", 0, 5, 18.879828, 5.517754, 30.497974, 3.861072, "DefeatPose1", "VictoryPose5")]
-    [InlineData(2, 2, 30f, 4f, 20f, 6f, "Draw", 2, 2, 28.158113, 3.613674, 15.856752, 4.592205, null, null)]
+    [InlineData(2, 2, 30f, 4f, 20f, 6f, "Draw", 2, 2, 28.158113, 3.613674, 24.143247, 4.592205, null, null)]
     public void GameOverShowsResultJadesNewRatingsAndPoses(int score, int score2, float mu, float sigma, float mu2, float sigma2,
         string text, int jade, int jade2, double mean, double sd, double mean2, double sd2, string pose, string pose2)
     {
