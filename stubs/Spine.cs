@@ -39,15 +39,38 @@ namespace Spine
             }
         }
 
-        public void SetSlotColor(string slotName, Color color)
+        public void SetSlotsToSetupPose()
         {
-            colors[slotName] = color;
+            attachments.Clear();
+            colors.Clear();
         }
+
+        public Slot FindSlot(string slotName)
+        {
+            Slot slot = new Slot();
+            slot.skeleton = this;
+            slot.name = slotName;
+            return slot;
+        }
+    }
+
+    public class Slot
+    {
+        public Skeleton skeleton;
+        public string name;
     }
 }
 
 namespace Spine.Unity
 {
+    public static class SkeletonExtensions
+    {
+        public static void SetColor(this Spine.Slot slot, Color color)
+        {
+            slot.skeleton.colors[slot.name] = color;
+        }
+    }
+
     public class SkeletonAnimation : MonoBehaviour
     {
         public Spine.AnimationState state = new Spine.AnimationState();

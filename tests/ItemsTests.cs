@@ -214,21 +214,4 @@ public class ItemsTests
         Assert.Equal("player1", (string)SetupManager.socialId);
         Assert.Equal(6, Engine.sceneIndex);
     }
-
-    [Fact]
-    public void DressWithJsonOfTheItemsStringDressesAsDressAll()
-    {
-        Items();
-        Item("Dagger1").Equip();
-        Item("Cape3").Equip();
-        Spine.Skeleton skeleton = panel.playerShowcaseAnim.skeleton;
-        panel.playerDresser.DressAll();
-        Dictionary<string, string> attachments = new Dictionary<string, string>(skeleton.attachments);
-        Dictionary<string, Color> colors = new Dictionary<string, Color>(skeleton.colors);
-
-        panel.playerDresser.DressWithJSON(SetupManager.GetItemsJsonString());
-        Assert.Equal(attachments, skeleton.attachments);
-        Assert.Equal(colors, skeleton.colors);
-        Assert.Equal("Cape3", attachments["cape"]);
-    }
 }

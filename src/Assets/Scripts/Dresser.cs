@@ -50,8 +50,7 @@ public class Dresser : MonoBehaviour
 
     public void UndressAll()
     {
-        skeletonAnimation.skeleton.attachments.Clear();
-        skeletonAnimation.skeleton.colors.Clear();
+        skeletonAnimation.skeleton.SetSlotsToSetupPose();
     }
 
     public void DressItem(string slot, string id, int level)
@@ -75,7 +74,7 @@ public class Dresser : MonoBehaviour
         if (on && item.colors != null && item.colors.Count > 0)
         {
             int rgb = System.Convert.ToInt32(item.colors[0].Substring(1), 16);
-            skeletonAnimation.skeleton.SetSlotColor(slot, new Color((rgb >> 16) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f));
+            skeletonAnimation.skeleton.FindSlot(slot).SetColor(new Color((rgb >> 16) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f));
         }
     }
 
@@ -111,7 +110,7 @@ public class Dresser : MonoBehaviour
         {
             for (int i = 0; i < item.wieldSlots.Count; i++)
             {
-                skeletonAnimation.skeleton.SetSlotColor(item.wieldSlots[i], new Color(1f, 1f, 1f, visible ? 1f : 0f));
+                skeletonAnimation.skeleton.FindSlot(item.wieldSlots[i]).SetColor(new Color(1f, 1f, 1f, visible ? 1f : 0f));
             }
         }
     }
