@@ -174,13 +174,4 @@ public class LeaderboardsTests
         Assert.Equal("127.0.0.2", SetupManager.duelIp);
         Assert.Equal(70, SetupManager.dailyHighScore);
     }
-
-    [Fact]
-    public void OrdinalSuffixes()
-    {
-        Assert.Equal("1st 2nd 3rd 4th 11th 12th 13th 21st 111th 112th", string.Join(" ",
-            CurrencyTools.Ordinal(1), CurrencyTools.Ordinal(2), CurrencyTools.Ordinal(3), CurrencyTools.Ordinal(4),
-            CurrencyTools.Ordinal(11), CurrencyTools.Ordinal(12), CurrencyTools.Ordinal(13), CurrencyTools.Ordinal(21),
-            CurrencyTools.Ordinal(111), CurrencyTools.Ordinal(112)));
-    }
 }

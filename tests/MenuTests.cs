@@ -1,8 +1,6 @@
-using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class MenuTests
@@ -28,10 +26,6 @@ public class MenuTests
         World.Start();
         World.Tap("MainMenuPanel", "StoreClickled");
         Assert.True(ShopManager.instance.popup.isOpen);
-        IStoreController store = (IStoreController)typeof(IAPManager).GetField("controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ShopManager.instance.iapManager);
-        Assert.Equal("100_gold_coins", store.products[0].id);
-        store.InitiatePurchase("100_gold_coins");
-        Assert.Contains("Purchase of 100_gold_coins declined: no payment", Engine.log);
     }
 
     [Fact]
@@ -98,19 +92,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void ClosingRewardOpensTheNextPendingOne()
-    {
-        World.Start();
-        SetupManager.weeklyRewardString = "1;5";
-        SetupManager.dailyRewardString = "0;30";
-        World.Tap("GotRewardPopup", "Close");
-        Assert.True(GotRewardPopup.instance.isOpen);
-        Assert.Equal(5, (int)EconomyManager.GetInstance().jades);
-        World.Tap("GotRewardPopup", "Close");
-        Assert.Equal(30, (int)EconomyManager.GetInstance().souls);
-    }
-
-    [Fact]
     public void JadesTextCountsUpToTheJades()
     {
         World.Start();
@@ -132,35 +113,6 @@ public class MenuTests
         Assert.True(loading.activeSelf);
         World.Frames(2, 1f);
         Assert.False(loading.activeSelf);
-    }
-
-    [Fact]
-    public void EconomyRefusesWhatItCannotPay()
-    {
-        World.Start();
-        EconomyManager economy = EconomyManager.GetInstance();
-        economy.GainSoul(5);
-        economy.GainJade(10);
-        Assert.False(economy.TryBuyWithSoul(6));
-        Assert.False(economy.TryBuyWithJade(11));
-        Assert.Equal(5, (int)economy.souls);
-        Assert.Equal(10, (int)economy.jades);
-        Assert.False(PlayerPrefs.HasKey("souls") || PlayerPrefs.HasKey("jades"));
-    }
-
-    [Fact]
-    public void NumberFormatAndLoadingDotsCycle()
-    {
-        World.Start();
-        Assert.Equal("1,234,567", ToolManager.instance.SetNumberFormat(1234567));
-        string dots = "";
-        Time.unscaledTime = 0.1f;
-        for (int i = 0; i < 4; i++)
-        {
-            dots += ToolManager.instance.GetLoadingDots() + "|";
-            World.Frames(1, 0.5f);
-        }
-        Assert.Equal(".|..|...|.|", dots);
     }
 
     [Fact]

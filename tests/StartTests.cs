@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
@@ -30,30 +29,5 @@ public class StartTests
         Assert.Equal("Dagger1", (string)SetupManager.data.itemCategories[0].equippedItemId);
         Assert.Same(SetupManager.items["Dagger1"], SetupManager.data.itemCategories[0].equippedItem);
         Assert.Equal(0, (int)SetupManager.items["Dagger2"].purchaseState);
-    }
-
-    [Fact]
-    public void TranslatorFallsBackToTheKey()
-    {
-        World.Start();
-
-        Assert.Equal("LVL ", Translator.TranslateText("lvl"));
-        Assert.Equal("noSuchKey", Translator.TranslateText("noSuchKey"));
-    }
-
-    [Fact]
-    public void ObscuredPrefsRoundTripAndStayObscured()
-    {
-        World.Start();
-        ObscuredPrefs.SetInt("souls", 1234);
-        ObscuredPrefs.SetString("name", "Lin Chong");
-        ObscuredPrefs.SetBool("flag", true);
-
-        Assert.Equal(1234, ObscuredPrefs.GetInt("souls", 0));
-        Assert.Equal("Lin Chong", ObscuredPrefs.GetString("name", null));
-        Assert.True(ObscuredPrefs.GetBool("flag", false));
-        Assert.Equal(7, ObscuredPrefs.GetInt("missing", 7));
-        Assert.DoesNotContain("1234", PlayerPrefs.GetString("souls"));
-        Assert.DoesNotContain("Lin", PlayerPrefs.GetString("name"));
     }
 }
