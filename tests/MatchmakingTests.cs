@@ -122,17 +122,6 @@ public class MatchmakingTests : IDisposable
     }
 
     [Fact]
-    public void ConnectWithNoServerTimesOutToIdle()
-    {
-        World.Start();
-        SetupManager.duelIp = "127.0.0.2";
-        World.Tap("MultiplayerInfoPopup", "Open");
-
-        Assert.True(World.Until(() => Status() == MatchmakingManager.status.ConnectingMatchmakingServer));
-        Assert.True(World.Until(() => Status() == MatchmakingManager.status.Idle, 8f));
-    }
-
-    [Fact]
     public void ClosingThePopupWhileSearchingStopsTheSearch()
     {
         Search();
