@@ -14,9 +14,10 @@ public class MenuTests
         {
             World.Start();
             World.Tap("MainMenuPanel", buttons[i]);
-            World.Frames(1);
+            World.Frames(2);
             Assert.Equal(scenes[i], Engine.sceneIndex);
             Assert.Equal(i < 2, Engine.log.Contains("edu.Ka.showKds(interstitial, 5)"));
+            Assert.DoesNotContain(Engine.log, line => line.Contains("SetDuelButton"));
         }
     }
 

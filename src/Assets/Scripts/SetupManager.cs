@@ -942,6 +942,10 @@ public class SetupManager : MonoBehaviour
 	
 	public void SetDuelButton()
 	{
+		if (GameObject.Find("DuelButton/Text") == null)
+		{
+			return;
+		}
 		GameObject.Find("DuelButton/Text").GetComponent<Text>().horizontalOverflow = HorizontalWrapMode.Overflow;
 		GameObject.Find("DuelButton/Text").GetComponent<Text>().verticalOverflow = VerticalWrapMode.Overflow;
 		GameObject.Find("DuelButton/Text").GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
