@@ -207,7 +207,9 @@ public class MatchmakingManager : Photon.PunBehaviour
 			else
 			{
 				this.server.Disconnect("bye");
-				this.SearchForGames();
+				this.ChangeStatus(MatchmakingManager.status.ConnectingMatchmakingServer);
+				this.priority = 0;
+				this.Connect();
 			}
 		}
 		else if (PhotonNetwork.connected)
