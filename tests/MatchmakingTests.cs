@@ -132,6 +132,18 @@ public class MatchmakingTests : IDisposable
     }
 
     [Fact]
+    public void ReloadedOpeningSceneKeepsTheNetworkSession()
+    {
+        Search();
+        MatchmakingManager manager = MatchmakingManager.instance;
+
+        Engine.LoadScene(0);
+        World.Frames(3);
+        Assert.Same(manager, MatchmakingManager.instance);
+        Assert.True(PhotonNetwork.connected);
+    }
+
+    [Fact]
     public void RoomScoresGoToTheLocalPlayersTeam()
     {
         World.Start();

@@ -128,6 +128,10 @@ public class MatchmakingManager : Photon.PunBehaviour
 
 	public void Disconnect()
 	{
+		if (MatchmakingManager.instance != this)
+		{
+			return;
+		}
 		PhotonNetwork.Disconnect();
 		if (this.server != null && this.client.ConnectionsCount > 0)
 		{
