@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using ExitGames.Client.Photon;
 using Lidgren.Network;
@@ -9,9 +10,11 @@ using Xunit;
 public class MatchmakingTests : IDisposable
 {
     NetServer server;
+    CultureInfo culture = CultureInfo.CurrentCulture;
 
     public void Dispose()
     {
+        CultureInfo.CurrentCulture = culture;
         if (server != null)
         {
             server.Shutdown("bye");
@@ -48,6 +51,7 @@ public class MatchmakingTests : IDisposable
     public void SearchSignsInConnectsAndIsPairedIntoTheDuelScene()
     {
         World.Start();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         World.Tap("MultiplayerInfoPopup", "Open");
         World.Frames(1);
         Assert.StartsWith("Connecting", World.Find<Text>("MultiplayerInfoPopup/InfoText").text);

@@ -2,6 +2,7 @@ using Lidgren.Network;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using ExitGames.Client.Photon;
 
@@ -243,18 +244,18 @@ public class MatchmakingManager : Photon.PunBehaviour
 	protected void OnCustomAuthenticationResponse(Dictionary<string, object> data)
 	{
 		PhotonNetwork.player.name = data["name"].ToString();
-		SetupManager.rating = (int)(1000f + (float.Parse((string)data["mu"]) - float.Parse((string)data["sigma"]) * 3f) * 40f);
+		SetupManager.rating = (int)(1000f + (float.Parse((string)data["mu"], CultureInfo.InvariantCulture) - float.Parse((string)data["sigma"], CultureInfo.InvariantCulture) * 3f) * 40f);
 		SetupManager.SaveRating();
-		this.players[0] = new DuelPlayer(PhotonNetwork.player.name, (float)SetupManager.multiplier, (int)SetupManager.rating, float.Parse((string)data["mu"]), float.Parse((string)data["sigma"]), null);
+		this.players[0] = new DuelPlayer(PhotonNetwork.player.name, (float)SetupManager.multiplier, (int)SetupManager.rating, float.Parse((string)data["mu"], CultureInfo.InvariantCulture), float.Parse((string)data["sigma"], CultureInfo.InvariantCulture), null);
 		ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable
 		{
 			{
 				"mu",
-				float.Parse((string)data["mu"])
+				float.Parse((string)data["mu"], CultureInfo.InvariantCulture)
 			},
 			{
 				"sigma",
-				float.Parse((string)data["sigma"])
+				float.Parse((string)data["sigma"], CultureInfo.InvariantCulture)
 			},
 			{
 				"rating",
