@@ -156,6 +156,12 @@ public class LeaderboardsTests
         Assert.Equal(-268f, GameObject.Find("Grid").transform.localPosition.y);
         Assert.Equal("You are in the top 56%", T("WeeklyRewards/Percentage"));
         Assert.Equal("Your reward will be given at the reset.", T("WeeklyRewards/Reward"));
+
+        Engine.Broadcast("OnLoadComplete", "[{\"playerId\":\"a\"},{\"playerId\":\"b\"},{\"playerId\":\"c\"}]");
+        World.Frames(1);
+        Vector3 scale = GameObject.Find("Row3").transform.localScale;
+        World.Frames(5);
+        Assert.Equal(scale, GameObject.Find("Row3").transform.localScale);
     }
 
     [Fact]

@@ -164,6 +164,7 @@ public class LeaderboardsPanel : MonoBehaviour
         int j = 0;
         int playerRanking = 0;
         int diff = 1;
+        playerItem = null;
 
         foreach (LeaderboardItem item in leaderboardItems)
         {
