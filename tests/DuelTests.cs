@@ -121,6 +121,28 @@ public class DuelTests
     }
 
     [Fact]
+    public void OpponentIsAwaitedUntilItIsReady()
+    {
+        World.Start();
+        Engine.Broadcast("OnRoomMessage", "late", true);
+        Assert.True(World.Until(() => Engine.sceneIndex == 4));
+        World.Frames(1);
+        PhotonPlayer rival = new PhotonPlayer();
+        rival.customProperties["multiplier"] = 1f;
+        rival.customProperties["rating"] = 1000;
+        rival.customProperties["mu"] = 25f;
+        rival.customProperties["sigma"] = 8f;
+        PhotonNetwork.otherPlayers = new PhotonPlayer[] { rival };
+
+        World.Frames(2);
+        Assert.Equal(DuelManager.State.WaitingForPlayers, DuelManager.instance.currentState);
+        Assert.DoesNotContain(Engine.log, line => line.StartsWith("NullReferenceException"));
+        rival.customProperties["isReady"] = true;
+        World.Frames(1);
+        Assert.Equal(DuelManager.State.Countdown, DuelManager.instance.currentState);
+    }
+
+    [Fact]
     public void DuelResultCountsWinsAndStreaks()
     {
         World.Start();

@@ -36,7 +36,7 @@ public class DuelManager : Photon.PunBehaviour
 
     void Update()
     {
-        if (currentState == State.WaitingForPlayers && PhotonNetwork.otherPlayers.Length > 0 && (bool)PhotonNetwork.otherPlayers[0].customProperties["isReady"])
+        if (currentState == State.WaitingForPlayers && PhotonNetwork.otherPlayers.Length > 0 && object.Equals(PhotonNetwork.otherPlayers[0].customProperties["isReady"], true))
         {
             PhotonPlayer opponent = PhotonNetwork.otherPlayers[0];
             Hashtable properties = opponent.customProperties;
