@@ -323,7 +323,7 @@ public class SetupManager : MonoBehaviour
 		{
 			int lockedTier = GetLockedTier();
 			data.itemCategories[categoryIndex].categoryTierLocks[subCategory, lockedTier] = false;
-			ObscuredPrefs.SetBool("categoryTierLock" + subCategory + "-" + lockedTier, false);
+			ObscuredPrefs.SetBool("categoryTierLock" + categoryId + subCategory + "-" + lockedTier, false);
 		}
 
 		public int GetLockedTier()
@@ -663,7 +663,7 @@ public class SetupManager : MonoBehaviour
 			{
 				for (int d = 1; d < currentCategory.numberOfTiers; d++)
 				{
-					currentCategory.categoryTierLocks[c, d] = ObscuredPrefs.GetBool("categoryTierLock" + c + "-" + d, true);
+					currentCategory.categoryTierLocks[c, d] = ObscuredPrefs.GetBool("categoryTierLock" + currentCategory.id + c + "-" + d, true);
 				}
 			}
 
