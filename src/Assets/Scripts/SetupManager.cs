@@ -738,7 +738,7 @@ public class SetupManager : MonoBehaviour
 			{
 				data.achievementCategories[6].achievements[1].Complete();
 			}
-			else if (consecutiveDuelLosses >= 3)
+			if (consecutiveDuelLosses >= 3)
 			{
 				data.achievementCategories[6].achievements[6].Complete();
 			}
