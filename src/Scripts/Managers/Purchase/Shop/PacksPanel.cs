@@ -33,12 +33,12 @@ public class PacksPanel : MonoBehaviour
 		if (GameObject.Find("BgContainer"))
 		{
 			RectTransform rectTransform = GameObject.Find("BgContainer").transform as RectTransform;
-			rectTransform.localPosition = new Vector3(rectTransform.localPosition.x, -320f, rectTransform.localPosition.y);
+			rectTransform.localPosition = new Vector3(rectTransform.localPosition.x, -320f, rectTransform.localPosition.z);
 		}
 		if (GameObject.Find("PackItemsContainer"))
 		{
 			RectTransform rectTransform2 = GameObject.Find("PackItemsContainer").transform as RectTransform;
-			rectTransform2.localPosition = new Vector3(rectTransform2.localPosition.x, -180f, rectTransform2.localPosition.y);
+			rectTransform2.localPosition = new Vector3(rectTransform2.localPosition.x, -180f, rectTransform2.localPosition.z);
 			GameObject.Find("PackItemsContainer").GetComponent<GridLayoutGroup>().cellSize = new Vector2(140f, 140f);
 			GameObject.Find("PackItemsContainer").GetComponent<GridLayoutGroup>().spacing = new Vector2(30f, 30f);
 		}
