@@ -81,6 +81,7 @@ public class GameOverPopup : PopUp
             EconomyManager.GetInstance().GainSoul((ObscuredInt)SetupManager.doubledSoulAmount);
             EconomyManager.GetInstance().SaveSouls();
             GotRewardPopup.instance.SetReward(true, 102, SetupManager.doubledSoulAmount);//获得宝石的奖励弹出界面展示获得的宝石数量
+            GotRewardPopup.instance.Open();
             if (SurvivalManager.instance != null)
             {
                 SurvivalManager.instance.soulsGained += SetupManager.doubledSoulAmount;
