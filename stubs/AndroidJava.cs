@@ -3,7 +3,7 @@
 // named Object on the next frame, as the SDK does once the video has been watched.
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         protected string className;
 
@@ -22,6 +22,10 @@ namespace UnityEngine
                     }
                 });
             }
+        }
+
+        public void Dispose()
+        {
         }
     }
 

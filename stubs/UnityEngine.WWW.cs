@@ -20,7 +20,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static HttpClient client = new HttpClient();
 
@@ -43,6 +43,10 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !done; }
+        }
+
+        public void Dispose()
+        {
         }
 
         async void Send(WWWForm form)

@@ -250,6 +250,7 @@ public class ItemsPanel : MonoBehaviour
 
             AndroidJavaClass jc = new AndroidJavaClass("edu.Ka");//获取对应java类  
             jc.CallStatic("showKds", new object[2] { adString, 6 });
+            jc.Dispose();
         }
         #endregion
 

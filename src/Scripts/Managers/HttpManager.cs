@@ -105,6 +105,7 @@ public class HttpManager : MonoBehaviour
                     Debug.LogException(e);
                 }
             }
+            www.Dispose();
         }
         isSending = false;
     }

@@ -26,6 +26,7 @@ public class MultiplayerInfoPopup : PopUp
                 Debug.Log("====> MenuFps1.ShowMore===找到JumpLeisureSubject");
                 AndroidJavaClass jc2 = new AndroidJavaClass("com.ralvelio.MotoHillBikeRacing.AddMoreGame");
                 jc2.CallStatic("JumpLeisureSubject");
+                jc2.Dispose();
             }
             catch {
                 Debug.Log("====> MenuFps1.ShowMore===没找到JumpLeisureSubject");

@@ -54,6 +54,7 @@ public class MainMenuPanel : MonoBehaviour
                     s,
                     5
             });
+            current.Dispose();
         }
         SceneLoader.instance.LoadScene(1);
     }
@@ -78,6 +79,7 @@ public class MainMenuPanel : MonoBehaviour
                     s,
                     5
             });
+            current.Dispose();
         }
         SceneLoader.instance.LoadScene(4);
     }
