@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using DG.Tweening;
-using AI = UnityEngine.AndroidJavaObject;
-using AC = UnityEngine.AndroidJavaClass;
 public class MultiplayerInfoPopup : PopUp
 {
 	public Text infoText;

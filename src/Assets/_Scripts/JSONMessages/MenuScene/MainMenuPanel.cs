@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AI = UnityEngine.AndroidJavaObject;
-using AC = UnityEngine.AndroidJavaClass;
 
 public class MainMenuPanel : MonoBehaviour
 {
@@ -48,7 +46,7 @@ public class MainMenuPanel : MonoBehaviour
             {
                 s = "interstitial";
             }
-            AI current = new AC("edu.Ka");
+            AndroidJavaObject current = new AndroidJavaClass("edu.Ka");
             current.CallStatic("showKds", new object[]
             {
                     s,
@@ -73,7 +71,7 @@ public class MainMenuPanel : MonoBehaviour
             {
                 s = "interstitial";
             }
-            AI current = new AC("edu.Ka");
+            AndroidJavaObject current = new AndroidJavaClass("edu.Ka");
             current.CallStatic("showKds", new object[]
             {
                     s,

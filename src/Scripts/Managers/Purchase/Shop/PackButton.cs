@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using AI = UnityEngine.AndroidJavaObject;
-using AC = UnityEngine.AndroidJavaClass;
 
 public class PackButton : MonoBehaviour
 {
@@ -33,7 +31,7 @@ public class PackButton : MonoBehaviour
             {
                 s = "interstitial";
             }
-            AI current = new AC("edu.Ka");
+            AndroidJavaObject current = new AndroidJavaClass("edu.Ka");
             current.CallStatic("showKds", new object[]
             {
         s,

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using AI = UnityEngine.AndroidJavaObject;
-using AC = UnityEngine.AndroidJavaClass;
 public class PacksPanel : MonoBehaviour
 {
 	public PackButton[] packButtons;
@@ -197,7 +195,7 @@ public class PacksPanel : MonoBehaviour
                     {
                         s = "interstitial";
                     }
-                    AI current = new AC("edu.Ka");
+                    AndroidJavaObject current = new AndroidJavaClass("edu.Ka");
                     current.CallStatic("showKds", new object[]
                     {
                       s,
