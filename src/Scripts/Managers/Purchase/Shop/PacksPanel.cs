@@ -30,13 +30,13 @@ public class PacksPanel : MonoBehaviour
 	{
 		if (GameObject.Find("BgContainer"))
 		{
-			RectTransform rectTransform = GameObject.Find("BgContainer").transform as RectTransform;
-			rectTransform.localPosition = new Vector3(rectTransform.localPosition.x, -320f, rectTransform.localPosition.z);
+			RectTransform bgContainer = GameObject.Find("BgContainer").transform as RectTransform;
+			bgContainer.localPosition = new Vector3(bgContainer.localPosition.x, -320f, bgContainer.localPosition.z);
 		}
 		if (GameObject.Find("PackItemsContainer"))
 		{
-			RectTransform rectTransform2 = GameObject.Find("PackItemsContainer").transform as RectTransform;
-			rectTransform2.localPosition = new Vector3(rectTransform2.localPosition.x, -180f, rectTransform2.localPosition.z);
+			RectTransform packItemsContainer = GameObject.Find("PackItemsContainer").transform as RectTransform;
+			packItemsContainer.localPosition = new Vector3(packItemsContainer.localPosition.x, -180f, packItemsContainer.localPosition.z);
 			GameObject.Find("PackItemsContainer").GetComponent<GridLayoutGroup>().cellSize = new Vector2(140f, 140f);
 			GameObject.Find("PackItemsContainer").GetComponent<GridLayoutGroup>().spacing = new Vector2(30f, 30f);
 		}
@@ -76,94 +76,94 @@ public class PacksPanel : MonoBehaviour
 		this.packOpened = true;
 		this.audioSource.clip = this.packOpenedClip;
 		this.audioSource.Play();
-		int num = UnityEngine.Random.Range(SetupManager.data.packs[this.selectedPack].minStone, SetupManager.data.packs[this.selectedPack].maxStone + 1);
-		int[] array = new int[SetupManager.data.packItems.Count];
+		int stoneCount = UnityEngine.Random.Range(SetupManager.data.packs[this.selectedPack].minStone, SetupManager.data.packs[this.selectedPack].maxStone + 1);
+		int[] stoneCounts = new int[SetupManager.data.packItems.Count];
 		for (int i = 0; i < this.packItems.Length; i++)
 		{
 			this.packItems[i].gameObject.SetActive(false);
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < stoneCount; j++)
 		{
-			int num2 = UnityEngine.Random.Range(0, SetupManager.data.packs[this.selectedPack].stoneLevel);
-			if (num2 == 2)
+			int stoneIndex = UnityEngine.Random.Range(0, SetupManager.data.packs[this.selectedPack].stoneLevel);
+			if (stoneIndex == 2)
 			{
-				num2 = 1;
+				stoneIndex = 1;
 			}
-			this.packItems[num2 + 1].gameObject.SetActive(true);
-			array[num2]++;
+			this.packItems[stoneIndex + 1].gameObject.SetActive(true);
+			stoneCounts[stoneIndex]++;
 		}
-		for (int k = 0; k < array.Length; k++)
+		for (int k = 0; k < stoneCounts.Length; k++)
 		{
-			if (array[k] > 0)
+			if (stoneCounts[k] > 0)
 			{
-				this.packItems[k + 1].amount.text = array[k].ToString();
+				this.packItems[k + 1].amount.text = stoneCounts[k].ToString();
 				this.packItems[k + 1].itemId = SetupManager.data.packItems[k].id;
-				SetupManager.data.packItems[k].Gain(array[k]);
+				SetupManager.data.packItems[k].Gain(stoneCounts[k]);
 			}
 		}
 		this.packItems[0].gameObject.SetActive(true);
-		int num3 = 0;
-		float num4 = UnityEngine.Random.Range(0f, 1f);
-		if (num4 < SetupManager.data.packs[this.selectedPack].highJadeChance)
+		int jadeAmount = 0;
+		float roll = UnityEngine.Random.Range(0f, 1f);
+		if (roll < SetupManager.data.packs[this.selectedPack].highJadeChance)
 		{
-			num3 = UnityEngine.Random.Range(SetupManager.data.packs[this.selectedPack].lowMinJade, SetupManager.data.packs[this.selectedPack].highMaxJade);
+			jadeAmount = UnityEngine.Random.Range(SetupManager.data.packs[this.selectedPack].lowMinJade, SetupManager.data.packs[this.selectedPack].highMaxJade);
 		}
 		else
 		{
-			num3 = UnityEngine.Random.Range(1, SetupManager.data.packs[this.selectedPack].lowMinJade);
+			jadeAmount = UnityEngine.Random.Range(1, SetupManager.data.packs[this.selectedPack].lowMinJade);
 		}
-		this.packItems[0].amount.text = num3.ToString();
-		EconomyManager.GetInstance().GainJade(num3);
-		num4 = UnityEngine.Random.Range(0f, 1f);
-		List<SetupManager.Item> list = new List<SetupManager.Item>();
-		if (num4 <= SetupManager.data.packs[this.selectedPack].itemDropChance)
+		this.packItems[0].amount.text = jadeAmount.ToString();
+		EconomyManager.GetInstance().GainJade(jadeAmount);
+		roll = UnityEngine.Random.Range(0f, 1f);
+		List<SetupManager.Item> droppableItems = new List<SetupManager.Item>();
+		if (roll <= SetupManager.data.packs[this.selectedPack].itemDropChance)
 		{
 			for (int l = 3; l < 6; l++)
 			{
 				for (int m = 0; m < SetupManager.data.itemCategories[l].tier[0].Count; m++)
 				{
 					SetupManager.Item item = SetupManager.data.itemCategories[l].tier[0][m];
-					bool flag = true;
+					bool canDrop = true;
 					if (item.purchaseState == 0)
 					{
 						if (item.categoryIndex == 3)
 						{
 							if (item.length > SetupManager.data.packs[this.selectedPack].capeLength)
 							{
-								flag = false;
+								canDrop = false;
 							}
 						}
 						else if (item.categoryIndex == 4 && item.isSpecial && !SetupManager.data.packs[this.selectedPack].specialSkin)
 						{
-							flag = false;
+							canDrop = false;
 						}
-						if (flag)
+						if (canDrop)
 						{
-							list.Add(item);
+							droppableItems.Add(item);
 						}
 					}
 				}
 			}
-			if (list.Count > 0)
+			if (droppableItems.Count > 0)
 			{
-				int index = UnityEngine.Random.Range(0, list.Count);
-				SetupManager.Item item2 = list[index];
+				int index = UnityEngine.Random.Range(0, droppableItems.Count);
+				SetupManager.Item droppedItem = droppableItems[index];
 				int type = 0;
-				if (item2.categoryIndex == 4)
+				if (droppedItem.categoryIndex == 4)
 				{
 					type = 0;
 				}
-				else if (item2.categoryIndex == 3)
+				else if (droppedItem.categoryIndex == 3)
 				{
 					type = 1;
 				}
-				else if (item2.categoryIndex == 5)
+				else if (droppedItem.categoryIndex == 5)
 				{
 					type = 2;
 				}
 				this.packItems[12].gameObject.SetActive(true);
-				this.packItems[12].GotItem(type, item2.id);
-				item2.Buy();
+				this.packItems[12].GotItem(type, droppedItem.id);
+				droppedItem.Buy();
 			}
 		}
 	}
