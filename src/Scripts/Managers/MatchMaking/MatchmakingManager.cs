@@ -74,12 +74,12 @@ public class MatchmakingManager : Photon.PunBehaviour
 			{
 			case NetIncomingMessageType.Data:
 			{
-				int num = (int)this.message.ReadByte();
-				if (num == 75)
+				int messageCode = this.message.ReadByte();
+				if (messageCode == 75)
 				{
-					string text = this.message.ReadString();
+					string roomName = this.message.ReadString();
 					bool isTeam = this.message.ReadBoolean();
-					this.OnRoomMessage(text, isTeam);
+					this.OnRoomMessage(roomName, isTeam);
 				}
 				break;
 			}
@@ -93,8 +93,8 @@ public class MatchmakingManager : Photon.PunBehaviour
 				case NetConnectionStatus.Disconnected:
 				{
 					this.message.ReadByte();
-					string text2 = this.message.ReadString();
-					if (text2 == "priority")
+					string reason = this.message.ReadString();
+					if (reason == "priority")
 					{
 						this.priority++;
 						this.Connect();
@@ -338,8 +338,8 @@ public class MatchmakingManager : Photon.PunBehaviour
 
 	protected void OnPhotonCustomRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged)
 	{
-		bool flag = (bool)PhotonNetwork.player.customProperties["isTeam1"];
-		if (flag)
+		bool isTeam1 = (bool)PhotonNetwork.player.customProperties["isTeam1"];
+		if (isTeam1)
 		{
 			if (propertiesThatChanged.ContainsKey("team1Score"))
 			{
