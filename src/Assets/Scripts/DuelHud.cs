@@ -81,7 +81,7 @@ public class DuelHud : MonoBehaviour
 
         if (initialized)
         {//处于敌对中时，动态显示敌对双方禁用剩余时间
-            float num = 1f;//这个变量用于指示显示敌对状态，通常是：其他状态时为1，敌对状态时为0
+            float targetAlpha = 1f;//这个变量用于指示显示敌对状态，通常是：其他状态时为1，敌对状态时为0
             DuelManager.State currentState = DuelManager.instance.currentState;//获取敌对状态管理器中的当前状态
             switch (currentState)//判断当前敌对状态
             {
@@ -106,17 +106,17 @@ public class DuelHud : MonoBehaviour
                         PhotonNetwork.Disconnect();//断开与PhotonCloud的连接
                     }
                     double timer = PhotonNetwork.time - DuelManager.instance.countDownStartTime;
-                    int num2 = 3 - (int)timer;
-                    countdownText.text = num2.ToString();//剩余时间
+                    int secondsLeft = 3 - (int)timer;
+                    countdownText.text = secondsLeft.ToString();//剩余时间
                     break;
                 case DuelManager.State.Game:
                     scores[0].text = MatchmakingManager.instance.players[0].score.ToString();
                     scores[1].text = MatchmakingManager.instance.players[1].score.ToString();
-                    num = 0f;
+                    targetAlpha = 0f;
                     break;
                 case DuelManager.State.Dead:
                     scores[1].text = MatchmakingManager.instance.players[1].score.ToString();
-                    num = 1f;
+                    targetAlpha = 1f;
                     break;
                 case DuelManager.State.GameOver:
                     break;
@@ -129,7 +129,7 @@ public class DuelHud : MonoBehaviour
                     break;
             }
             transform.SetAsLastSibling();
-            canvasGroup.alpha = Mathf.MoveTowards(canvasGroup.alpha, num, Time.deltaTime * 2f);//渐变透明度
+            canvasGroup.alpha = Mathf.MoveTowards(canvasGroup.alpha, targetAlpha, Time.deltaTime * 2f);//渐变透明度
             return;
         }
         if(PhotonNetwork.otherPlayers.Length == 0 && !exiting)//进入游戏的玩家数为0
@@ -180,24 +180,24 @@ public class DuelHud : MonoBehaviour
     public void ShowScores()
     {//显示计分情况
         int score = MatchmakingManager.instance.players[0].score;//两玩家的得分
-        int score2 = MatchmakingManager.instance.players[1].score;
-        int[] num = new int[2];
-        num[0] = 0;//玩家获得的宝石数量
-        num[1] = 0;
+        int opponentScore = MatchmakingManager.instance.players[1].score;
+        int[] jades = new int[2];
+        jades[0] = 0;//玩家获得的宝石数量
+        jades[1] = 0;
 
-        if (score == score2) //平局
+        if (score == opponentScore) //平局
         {
             endGameWinOrLose.text = Translator.TranslateText("draw");//双方得分相同，主显示：平手
-            num[0] = 2;//平手时，只有每方获得2颗宝石
-            num[1] = 2;
+            jades[0] = 2;//平手时，只有每方获得2颗宝石
+            jades[1] = 2;
             rankContainerImage.sprite = rankContainerDraw;//平手时展示名次的容器
         }
-        else if (score > score2)//第一位玩家赢
+        else if (score > opponentScore)//第一位玩家赢
         {
             endGameWinOrLose.text = Translator.TranslateText("youWin");//第一位玩家的得分>第二位玩家，主显示：You  Win!
             playerScoreContainerImages[0].sprite = scoreContainerWin;//赢了之后第一位玩家分数的容器
             playerScoreContainerImages[1].sprite = scoreContainerLose;//输了之后第二位玩家分数的容器
-            num[0] = 5;//赢家可以获得5颗宝石
+            jades[0] = 5;//赢家可以获得5颗宝石
             rankContainerImage.sprite = rankContainerWin;//赢了之后展示名次的容器
         }
         else//第一位玩家输了
@@ -205,20 +205,20 @@ public class DuelHud : MonoBehaviour
             endGameWinOrLose.text = Translator.TranslateText("youLose");//第一位玩家的得分<第二位玩家，主显示：You  Lose!
             playerScoreContainerImages[0].sprite = scoreContainerLose;
             playerScoreContainerImages[1].sprite = scoreContainerWin;
-            num[1] = 5;//第二位玩家赢了，获得5颗宝石
+            jades[1] = 5;//第二位玩家赢了，获得5颗宝石
             rankContainerImage.sprite = rankContainerLose;
         }
 
-        if (num[0] > 0)//更新宝石数量
+        if (jades[0] > 0)//更新宝石数量
         {
-            EconomyManager.GetInstance().GainJade((ObscuredInt)num[0]);
+            EconomyManager.GetInstance().GainJade(jades[0]);
         }
 
         //显示计分
-        endGameJade[0].text = num[0].ToString();
-        endGameJade[1].text = num[1].ToString();
+        endGameJade[0].text = jades[0].ToString();
+        endGameJade[1].text = jades[1].ToString();
         endGameScore[0].text = score.ToString();
-        endGameScore[1].text = score2.ToString();
+        endGameScore[1].text = opponentScore.ToString();
         endGameName[0].text = MatchmakingManager.instance.players[0].name;
         endGameName[1].text = MatchmakingManager.instance.players[1].name;
         
@@ -242,8 +242,8 @@ public class DuelHud : MonoBehaviour
         dressers[0].DressAll();
 
 
-        string cape = (string)SetupManager.data.itemCategories[5].equippedItemId;//玩家装扮
-        string victoryPose = string.Empty;//获胜时的动作
+        string playerVictoryPose = SetupManager.data.itemCategories[5].equippedItemId;//玩家装扮
+        string enemyVictoryPose = string.Empty;//获胜时的动作
         int levelOfTheEnemy = (int)MatchmakingManager.instance.players[1].hashTable["weaponLevel"];//对手的等级
         foreach (DictionaryEntry dictionaryEntry in MatchmakingManager.instance.players[1].hashTable)
         {//假定对手名为：player[1]
@@ -283,36 +283,36 @@ public class DuelHud : MonoBehaviour
                             dressers[1].ToggleSkin(true, SetupManager.items[(string)dictionaryEntry.Value]);
                             continue;
                         case 10://victoryPose
-                            victoryPose = SetupManager.items[(string)dictionaryEntry.Value].id;
+                            enemyVictoryPose = SetupManager.items[(string)dictionaryEntry.Value].id;
                             continue;
                         default:
                             break;
                     }
                 }
             }
-            string value2 = (string)dictionaryEntry.Value;
-            dressers[1].DressItem(key, value2, levelOfTheEnemy);
+            string itemId = (string)dictionaryEntry.Value;
+            dressers[1].DressItem(key, itemId, levelOfTheEnemy);
         }
 
-        string playerName = "DefeatPose0";//玩家的失败动作
+        string defeatPose = "DefeatPose0";//玩家的失败动作
 
         if (MatchmakingManager.instance.players[0].score > MatchmakingManager.instance.players[1].score)//第一位玩家赢了
         {
-            StartCoroutine(PlayVictoryPose(0, cape, true));
-            if (cape == "VictoryPose5")
+            StartCoroutine(PlayVictoryPose(0, playerVictoryPose, true));
+            if (playerVictoryPose == "VictoryPose5")
             {
-                playerName = "DefeatPose1";
+                defeatPose = "DefeatPose1";
             }
-            StartCoroutine(PlayVictoryPose(1, playerName, true));
+            StartCoroutine(PlayVictoryPose(1, defeatPose, true));
         }
         else if (MatchmakingManager.instance.players[0].score < MatchmakingManager.instance.players[1].score)//第二位玩家赢了
         {
-            StartCoroutine(PlayVictoryPose(1, victoryPose, true));
-            if (victoryPose == "VictoryPose5")
+            StartCoroutine(PlayVictoryPose(1, enemyVictoryPose, true));
+            if (enemyVictoryPose == "VictoryPose5")
             {
-                playerName = "DefeatPose1";
+                defeatPose = "DefeatPose1";
             }
-            StartCoroutine(PlayVictoryPose(0, playerName, true));
+            StartCoroutine(PlayVictoryPose(0, defeatPose, true));
         }
         soulsCollectedText.text = "+" + DuelManager.instance.soulsCollected;
         offerWallPanel.SetActive(false);
@@ -349,10 +349,10 @@ public class DuelHud : MonoBehaviour
             team2
             });
             TwoTeamTrueSkillCalculator twoTeamTrueSkillCalculator = new TwoTeamTrueSkillCalculator();
-            IDictionary<Player, Rating> dictionary;
+            IDictionary<Player, Rating> newRatings;
             if (MatchmakingManager.instance.players[0].score > MatchmakingManager.instance.players[1].score)
             {
-                dictionary = twoTeamTrueSkillCalculator.CalculateNewRatings(GameInfo.DefaultGameInfo, teams, new int[]
+                newRatings = twoTeamTrueSkillCalculator.CalculateNewRatings(GameInfo.DefaultGameInfo, teams, new int[]
                 {
                 1,
                 2
@@ -361,7 +361,7 @@ public class DuelHud : MonoBehaviour
             }
             else if (MatchmakingManager.instance.players[0].score < MatchmakingManager.instance.players[1].score)
             {
-                dictionary = twoTeamTrueSkillCalculator.CalculateNewRatings(GameInfo.DefaultGameInfo, teams, new int[]
+                newRatings = twoTeamTrueSkillCalculator.CalculateNewRatings(GameInfo.DefaultGameInfo, teams, new int[]
                 {
                 2,
                 1
@@ -370,15 +370,15 @@ public class DuelHud : MonoBehaviour
             }
             else
             {
-                dictionary = twoTeamTrueSkillCalculator.CalculateNewRatings(GameInfo.DefaultGameInfo, teams, new int[]
+                newRatings = twoTeamTrueSkillCalculator.CalculateNewRatings(GameInfo.DefaultGameInfo, teams, new int[]
                     {
                 1,
                 1
                 });
                 SetupManager.DuelResult(0);//平手
             }
-            MatchmakingManager.instance.players[0].rating = (int)(1000.0 + (dictionary[player].Mean - dictionary[player].StandardDeviation * 3.0) * 40.0);
-            MatchmakingManager.instance.players[1].rating = (int)(1000.0 + (dictionary[player2].Mean - dictionary[player2].StandardDeviation * 3.0) * 40.0);
+            MatchmakingManager.instance.players[0].rating = (int)(1000.0 + (newRatings[player].Mean - newRatings[player].StandardDeviation * 3.0) * 40.0);
+            MatchmakingManager.instance.players[1].rating = (int)(1000.0 + (newRatings[player2].Mean - newRatings[player2].StandardDeviation * 3.0) * 40.0);
         }
         if ((int)SetupManager.rating == MatchmakingManager.instance.players[0].rating)
         {
