@@ -78,7 +78,7 @@ public class GameOverPopup : PopUp
     {//观看视频之后的获得的宝石数量
         if (SetupManager.doubledSoulAmount > 0)
         {
-            EconomyManager.GetInstance().GainSoul((ObscuredInt)SetupManager.doubledSoulAmount);
+            EconomyManager.GetInstance().GainSoul(SetupManager.doubledSoulAmount);
             EconomyManager.GetInstance().SaveSouls();
             GotRewardPopup.instance.SetReward(true, 102, SetupManager.doubledSoulAmount);//获得宝石的奖励弹出界面展示获得的宝石数量
             GotRewardPopup.instance.Open();

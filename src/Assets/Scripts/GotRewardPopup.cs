@@ -66,11 +66,11 @@ public class GotRewardPopup : PopUp
             switch (type)//类型不同，更新不同的变量信息
             {
                 case 0:
-                    EconomyManager.GetInstance().GainSoul((ObscuredInt)amount);
+                    EconomyManager.GetInstance().GainSoul(amount);
                     EconomyManager.GetInstance().SaveSouls();
                     break;
                 case 1:
-                    EconomyManager.GetInstance().GainJade((ObscuredInt)amount);
+                    EconomyManager.GetInstance().GainJade(amount);
                     EconomyManager.GetInstance().SaveJades();
                     break;
                 case 2:
