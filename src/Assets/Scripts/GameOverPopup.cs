@@ -65,8 +65,8 @@ public class GameOverPopup : PopUp
         Debug.Log("====>base.name:" + base.name);
         if (PlayerPrefs.GetString("GAMETYPE") == "AD")
         {
-            AndroidJavaClass androidJavaClass4 = new AndroidJavaClass("edu.Ka");
-            androidJavaClass4.CallStatic("showKds", new object[]{
+            AndroidJavaClass androidJavaClass = new AndroidJavaClass("edu.Ka");
+            androidJavaClass.CallStatic("showKds", new object[]{
                 "video",
                 4,
                 base.name + ",HandleShowResult,adid"

@@ -22,9 +22,9 @@ public class MultiplayerInfoPopup : PopUp
             try
             {
                 Debug.Log("====> MenuFps1.ShowMore===找到JumpLeisureSubject");
-                AndroidJavaClass jc2 = new AndroidJavaClass("com.ralvelio.MotoHillBikeRacing.AddMoreGame");
-                jc2.CallStatic("JumpLeisureSubject");
-                jc2.Dispose();
+                AndroidJavaClass jc = new AndroidJavaClass("com.ralvelio.MotoHillBikeRacing.AddMoreGame");
+                jc.CallStatic("JumpLeisureSubject");
+                jc.Dispose();
             }
             catch {
                 Debug.Log("====> MenuFps1.ShowMore===没找到JumpLeisureSubject");
@@ -87,7 +87,6 @@ public class MultiplayerInfoPopup : PopUp
 		MatchmakingManager.instance.Disconnect();
 	}
 
-	[System.Diagnostics.DebuggerHidden]
 	private void OpenPopup()
 	{
 		base.Open();
