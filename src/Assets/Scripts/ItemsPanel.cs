@@ -297,7 +297,7 @@ public class ItemsPanel : MonoBehaviour
     {
         SetupManager.Item item = categories[currentCategoryId].tier[currentTier][currentItemId];
 
-        currentItemState = (int)item.purchaseState;
+        currentItemState = item.purchaseState;
 
         UpdateItemButtons(currentItemState);
 
@@ -411,7 +411,7 @@ public class ItemsPanel : MonoBehaviour
         }
         else
         {
-            int currentLevel = (int)item.level;
+            int currentLevel = item.level;
             if (currentLevel == item.maxLevel)
             {
                 upgradePanels[1].SetActive(false);
@@ -463,20 +463,20 @@ public class ItemsPanel : MonoBehaviour
             priceAmount <= (int)EconomyManager.GetInstance().souls;
 
         buyPopup.buttons[1].interactable =
-            (int)EconomyManager.GetInstance().souls >= (int)((float)priceAmount * .85f)
+            (int)EconomyManager.GetInstance().souls >= (int)(priceAmount * .85f)
             && SetupManager.data.packItems[3].amount > 0;
 
         buyPopup.buttons[2].interactable =
-            (int)EconomyManager.GetInstance().souls >= (int)((float)priceAmount * .7f)
+            (int)EconomyManager.GetInstance().souls >= (int)(priceAmount * .7f)
             && SetupManager.data.packItems[6].amount > 0;
         buyPopup.buttons[3].interactable =
-            (int)EconomyManager.GetInstance().souls >= (int)((float)priceAmount * .5f)
+            (int)EconomyManager.GetInstance().souls >= (int)(priceAmount * .5f)
             && SetupManager.data.packItems[7].amount > 0;
 
         buyPopup.amounts[0].text = ToolManager.instance.SetNumberFormat(priceAmount);
-        buyPopup.amounts[1].text = ToolManager.instance.SetNumberFormat((int)((float)priceAmount * .85f));
-        buyPopup.amounts[2].text = ToolManager.instance.SetNumberFormat((int)((float)priceAmount * .7f));
-        buyPopup.amounts[3].text = ToolManager.instance.SetNumberFormat((int)((float)priceAmount * .5f));
+        buyPopup.amounts[1].text = ToolManager.instance.SetNumberFormat((int)(priceAmount * .85f));
+        buyPopup.amounts[2].text = ToolManager.instance.SetNumberFormat((int)(priceAmount * .7f));
+        buyPopup.amounts[3].text = ToolManager.instance.SetNumberFormat((int)(priceAmount * .5f));
 
         buyPopup.Open();
     }
@@ -544,21 +544,21 @@ public class ItemsPanel : MonoBehaviour
                 break;
 
             case 1:
-                if (SetupManager.data.packItems[3].amount > 0 && EconomyManager.GetInstance().TryBuyWithSoul((int)((float)GetSoulPrice() * .85f)))
+                if (SetupManager.data.packItems[3].amount > 0 && EconomyManager.GetInstance().TryBuyWithSoul((int)(GetSoulPrice() * .85f)))
                 {
                     BuyItem();
                     SetupManager.data.packItems[3].Use(1);
                 }
                 break;
             case 2:
-                if (SetupManager.data.packItems[6].amount > 0 && EconomyManager.GetInstance().TryBuyWithSoul((int)((float)GetSoulPrice() * .7f)))
+                if (SetupManager.data.packItems[6].amount > 0 && EconomyManager.GetInstance().TryBuyWithSoul((int)(GetSoulPrice() * .7f)))
                 {
                     BuyItem();
                     SetupManager.data.packItems[6].Use(1);
                 }
                 break;
             case 3:
-                if (SetupManager.data.packItems[7].amount > 0 && EconomyManager.GetInstance().TryBuyWithSoul((int)((float)GetSoulPrice() * .5f)))
+                if (SetupManager.data.packItems[7].amount > 0 && EconomyManager.GetInstance().TryBuyWithSoul((int)(GetSoulPrice() * .5f)))
                 {
                     BuyItem();
                     SetupManager.data.packItems[7].Use(1);
@@ -689,7 +689,7 @@ public class ItemsPanel : MonoBehaviour
     {
         SetupManager.Item item = categories[currentCategoryId].tier[currentTier][currentItemId];
 
-        tierUpgradePopup.title.text = "T" + ((int)item.GetLockedTier() + 1) + " " + item.getSubCategory();
+        tierUpgradePopup.title.text = "T" + (item.GetLockedTier() + 1) + " " + item.getSubCategory();
 
         if (SetupManager.data.packItems[9].amount > 0)
         {
