@@ -37,19 +37,19 @@ public class MainMenuPanel : MonoBehaviour
         Debug.Log("====>广告5");
         if (PlayerPrefs.GetString("GAMETYPE") == "AD" && PlayerPrefs.GetString("PHONE") != "233")
         {
-            string s = "native";
+            string adString = "native";
             if (PlayerPrefs.GetString("PHONE") == "OPPO")
             {
-                s = "native";
+                adString = "native";
             }
             if (PlayerPrefs.GetString("PHONE") == "VIVO" || PlayerPrefs.GetString("PHONE") == "XIAOMI")
             {
-                s = "interstitial";
+                adString = "interstitial";
             }
             AndroidJavaObject current = new AndroidJavaClass("edu.Ka");
             current.CallStatic("showKds", new object[]
             {
-                    s,
+                    adString,
                     5
             });
             current.Dispose();
@@ -62,19 +62,19 @@ public class MainMenuPanel : MonoBehaviour
         Debug.Log("====>广告5");
         if (PlayerPrefs.GetString("GAMETYPE") == "AD" && PlayerPrefs.GetString("PHONE") != "233")
         {
-            string s = "native";
+            string adString = "native";
             if (PlayerPrefs.GetString("PHONE") == "OPPO")
             {
-                s = "native";
+                adString = "native";
             }
             if (PlayerPrefs.GetString("PHONE") == "VIVO" || PlayerPrefs.GetString("PHONE") == "XIAOMI")
             {
-                s = "interstitial";
+                adString = "interstitial";
             }
             AndroidJavaObject current = new AndroidJavaClass("edu.Ka");
             current.CallStatic("showKds", new object[]
             {
-                    s,
+                    adString,
                     5
             });
             current.Dispose();

@@ -186,19 +186,19 @@ public class PacksPanel : MonoBehaviour
                 Debug.Log("====>广告8购买箱子");
                 if (PlayerPrefs.GetString("GAMETYPE") == "AD" && PlayerPrefs.GetString("PHONE") != "233")
                 {
-                    string s = "native";
+                    string adString = "native";
                     if (PlayerPrefs.GetString("PHONE") == "OPPO")
                     {
-                        s = "native";
+                        adString = "native";
                     }
                     if (PlayerPrefs.GetString("PHONE") == "VIVO" || PlayerPrefs.GetString("PHONE") == "XIAOMI")
                     {
-                        s = "interstitial";
+                        adString = "interstitial";
                     }
                     AndroidJavaObject current = new AndroidJavaClass("edu.Ka");
                     current.CallStatic("showKds", new object[]
                     {
-                      s,
+                      adString,
                       8
                     });
                 }
