@@ -504,8 +504,8 @@ public class SetupManager : MonoBehaviour
 		PlayerPrefs.SetString("PHONE", "XIAOMI");
 		if (PlayerPrefs.GetString("GAMETYPE") == "AD" && PlayerPrefs.GetString("PHONE") != "233")
 		{
-			AndroidJavaClass o = new AndroidJavaClass("edu.Ka");
-			o.CallStatic("showKds", "banner", 2);
+			AndroidJavaClass jc = new AndroidJavaClass("edu.Ka");
+			jc.CallStatic("showKds", "banner", 2);
 		}
 	}
 
