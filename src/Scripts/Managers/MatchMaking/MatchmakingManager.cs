@@ -246,7 +246,7 @@ public class MatchmakingManager : Photon.PunBehaviour
 		PhotonNetwork.player.name = data["name"].ToString();
 		SetupManager.rating = (int)(1000f + (float.Parse((string)data["mu"], CultureInfo.InvariantCulture) - float.Parse((string)data["sigma"], CultureInfo.InvariantCulture) * 3f) * 40f);
 		SetupManager.SaveRating();
-		this.players[0] = new DuelPlayer(PhotonNetwork.player.name, (float)SetupManager.multiplier, (int)SetupManager.rating, float.Parse((string)data["mu"], CultureInfo.InvariantCulture), float.Parse((string)data["sigma"], CultureInfo.InvariantCulture), null);
+		this.players[0] = new DuelPlayer(PhotonNetwork.player.name, SetupManager.multiplier, SetupManager.rating, float.Parse((string)data["mu"], CultureInfo.InvariantCulture), float.Parse((string)data["sigma"], CultureInfo.InvariantCulture), null);
 		ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable
 		{
 			{
